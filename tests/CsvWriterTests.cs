@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
-using ValraLin.CsvHelper;
 using Xunit;
 
 namespace ValraLin.CsvHelper.Tests
