@@ -199,16 +199,16 @@ namespace ValraLin.CsvHelper
         {
             if (String.IsNullOrEmpty(value))
                 return string.Empty;
-            string delimeter ='"'.ToString();
+            string quote = "\"";
             bool needsQuote = value.Contains(Definition.Delimiter) ||
-            value.Contains(delimeter) ||
+            value.Contains(quote) ||
             value.StartsWith(" ") ||
             value.EndsWith(" ");
             
             if (value.Contains('"'))
-                value = value.Replace(delimeter, delimeter + delimeter);
+                value = value.Replace(quote, quote + quote);
             if (needsQuote)
-                value = delimeter + value + delimeter;
+                value = quote + value + quote;
             return value;
         }
 
