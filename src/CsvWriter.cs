@@ -121,7 +121,7 @@ namespace ValraLin.CsvHelper
         {
             // Set after the first written field, so the delimiter goes only between fields, never
             // before the first.
-            bool first = false;
+            bool afterFirst = false;
             var ret = new StringBuilder();
             foreach (var f in FieldDefinitions)
             {
@@ -137,7 +137,7 @@ namespace ValraLin.CsvHelper
                 }
                 else
                 {
-                    if (first)
+                    if (afterFirst)
                         ret.Append(Definition.Delimiter);
                     s = FixFieldValue(s);
                     // Padding comes after quoting, so any added quotes count toward the length.
@@ -145,7 +145,7 @@ namespace ValraLin.CsvHelper
                         s = FixFieldWidth(s, f.Length, f.LeftFill, f.FillCharacter);
                     ret.Append(s);
                 }
-                first = true;
+                afterFirst = true;
             }
 
             return ret.ToString();
