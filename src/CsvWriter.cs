@@ -247,7 +247,7 @@ namespace ValraLin.CsvHelper
         {
             var ret = new ClassDefinition();
             // Attributes are matched by type name, not by type.
-            foreach (var ca in (typeof(T)).CustomAttributes)
+            foreach (var ca in typeof(T).CustomAttributes)
             {
                 var v = ca.ConstructorArguments.FirstOrDefault();
                 switch (ca.AttributeType.Name)
@@ -283,7 +283,7 @@ namespace ValraLin.CsvHelper
                     var v = ca.ConstructorArguments.FirstOrDefault();
                     switch (ca.AttributeType.Name)
                     {
-                        case "CsvNameAttribute":
+                        case nameof(CsvNameAttribute):
                             f.Name = General.SafeString(v.Value);
                             break;
                         case nameof(CsvFormatAttribute):
