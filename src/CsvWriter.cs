@@ -35,8 +35,8 @@ namespace ValraLin.CsvHelper
         FieldDefinitionList m_FieldDefinitionList;
 
         /// <summary>
-        /// Rows come first and the footer last. The header is written by the first row, so an empty
-        /// list gives no header but still gets the footer.
+        /// Rows come first, then WriteFooter, which writes nothing here, as this new writer has no
+        /// FooterText. The header is written by the first row, so an empty list gives no header.
         /// </summary>
         public static void Write(List<T> list, string filename)
         {
